@@ -326,18 +326,18 @@ namespace KNmPdissBD
             }
             catch (CommunicationException ex)
             {
-                // Communication failures and timeouts during login are returned as 0 with the
-                // message in p_txtError rather than thrown, and p_data_out holds 0 instead of an
-                // array.
+                // Communication failures and timeouts during login are returned as a failed login
+                // (1) with the message in p_txtError rather than thrown, and p_data_out holds 0
+                // instead of an array.
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException toex)
             {
                 p_data_out = 0;
                 p_txtError = toex.Message;
-                return 0;
+                return 1;
             }
             catch (Exception ex)
             {

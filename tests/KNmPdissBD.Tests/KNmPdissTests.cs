@@ -69,6 +69,10 @@ namespace KNmPdissBD.Tests
 			Assert.Equal(new object[] { "ana" }, salida);
 			Assert.Equal(1, pdiss.ProgramLogin(new object[] { "" }, out salida, out error));
 			Assert.Equal("Falta el usuario", error);
+			servidor.Host.Close();
+			Assert.Equal(1, pdiss.ProgramLogin(new object[] { "ana" }, out salida, out error));
+			Assert.NotEqual("", error);
+			servidor.Reabrir();
 		}
 
 		[Fact]

@@ -1,5 +1,5 @@
 // Stand-in for the maker's discovery library: builds the WCF channel to the application server
-// at valueA (host) and valueB (port), net.tcp with no security.
+// at the given host and port, net.tcp with no security.
 using System.ServiceModel;
 
 namespace KactusDiscovery
@@ -8,10 +8,10 @@ namespace KactusDiscovery
 	{
 		public T Channel { get; private set; }
 
-		public ServiceWrapper(string valueA, string valueB)
+		public ServiceWrapper(string host, string puerto)
 		{
 			var factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None),
-				new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/" + typeof(T).Name));
+				new EndpointAddress("net.tcp://" + host + ":" + puerto + "/" + typeof(T).Name));
 			Channel = factory.CreateChannel();
 		}
 	}
